@@ -4,7 +4,8 @@ public class GameMode : MonoBehaviour {
 
 	public enum Mode {
 		Debug,
-		Build
+		Build,
+		Demo
 	}
 
 	public static GameObject dontDestroy;

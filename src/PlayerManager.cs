@@ -22,7 +22,7 @@ public class PlayerManager : MonoBehaviour {
 		stage = StageData.currentStage +1;
 		selectedCharacter = StageData.selectedCharacter;
 
-	
+		SpawnCharacter(Worldmap.HaveTutorial());
 	}
 	
 	// Update is called once per frame

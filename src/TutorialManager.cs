@@ -28,6 +28,7 @@ public class TutorialManager : MonoBehaviour {
 			case 10: LoadString(LanguageManager.mode == LanguageManager.Mode.Thai ? strArray2 : strArrayEng2); break;
 			case 20: LoadString(LanguageManager.mode == LanguageManager.Mode.Thai ? strArray3 : strArrayEng3); break;
 			case 1: LoadString(LanguageManager.mode == LanguageManager.Mode.Thai ? strArray4 : strArrayEng4); break;
+			default: Destroy(gameObject); break;
 		}
 		
 	}
