@@ -42,7 +42,7 @@ public static class Example {
 	public static void Command (string line) {
 		string[] a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if(a.Length == 0) return;
-		Marble loose = Object.FindObjectsOfType<Marble>().FirstOrDefault(m => m.mp == null && !m.isNull && !m.rb.isKinematic);
+		Marble loose = a[0] == "hit" || a[0] == "out" ? Object.FindObjectsOfType<Marble>().FirstOrDefault(m => m.mp == null && !m.isNull && !m.rb.isKinematic) : null;
 		switch(a[0]) {
 			case "click": Click(a); break;
 			case "wait": Engine.Run(float.Parse(a[1], CultureInfo.InvariantCulture)); break;

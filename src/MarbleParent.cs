@@ -158,9 +158,9 @@ public class MarbleParent : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Grows the checked list through neighbours, of the first one's colour only when sameType. The
-	/// caller checks the ones it starts with; the grown group is unchecked here unless it is wanted
-	/// checked.
+	/// Grows the group through unchecked neighbours, checking each one it takes; of the first one's
+	/// colour only when sameType, and then unchecked again before it returns. The caller checks the
+	/// marbles it starts from.
 	/// </summary>
 	List<Marble> Spread(List<Marble> group, bool sameType)
 	{
