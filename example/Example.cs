@@ -105,8 +105,11 @@ public static class Example {
 		return t;
 	}
 
-	static void Set (object target, string field, object value) {
-		target.GetType().GetField(field).SetValue(target, value);
+	/// <summary>
+	/// Sets the k-th of the numbered inspector fields: field, field2, field3, ...
+	/// </summary>
+	static void Set (object target, string field, int k, object value) {
+		target.GetType().GetField(field + (k == 0 ? "" : "" + (k + 1))).SetValue(target, value);
 	}
 
 	/// <summary>
@@ -187,13 +190,12 @@ public static class Example {
 		c.Ending = Go("Ending", null, false);
 		c.caption = Label("Caption");
 		for(int k = 0; k < 8; k++) {
-			string n = k == 0 ? "" : "" + (k + 1);
 			int stage = CutsceneManager.haveCutscene[k] + 1;
-			Set(c, "strArray" + n, new[] { "กราเซีย: ด่าน " + stage + " เริ่มแล้ว", "เมสซี่: ไปกันเลย!" });
-			Set(c, "strArrayEng" + n, new[] { "Glacier: Stage " + stage + " begins", "Messe: Let's go!" });
-			Set(c, "CharacterFace" + n, new[] { 0, 2 + k });
-			Set(c, "Background" + n, new[] { k % 3, (k + 1) % 3 });
-			Set(c, "BGM" + n, new[] { 2, 3 });
+			Set(c, "strArray", k, new[] { "กราเซีย: ด่าน " + stage + " เริ่มแล้ว", "เมสซี่: ไปกันเลย!" });
+			Set(c, "strArrayEng", k, new[] { "Glacier: Stage " + stage + " begins", "Messe: Let's go!" });
+			Set(c, "CharacterFace", k, new[] { 0, 2 + k });
+			Set(c, "Background", k, new[] { k % 3, (k + 1) % 3 });
+			Set(c, "BGM", k, new[] { 2, 3 });
 		}
 	}
 
@@ -254,8 +256,8 @@ public static class Example {
 		TutorialManager t = Add<TutorialManager>("TutorialManager");
 		t.caption = Label("Caption", t.gameObject);
 		for(int k = 0; k < 4; k++) {
-			Set(t, "strArray" + (k == 0 ? "" : "" + (k + 1)), new[] { "แตะเพื่อขว้างลูกแก้ว", "เรียงสีเดียวกันสามลูกเพื่อทำลาย" });
-			Set(t, "strArrayEng" + (k == 0 ? "" : "" + (k + 1)), new[] { "Tap to throw a marble", "Three of a colour break" });
+			Set(t, "strArray", k, new[] { "แตะเพื่อขว้างลูกแก้ว", "เรียงสีเดียวกันสามลูกเพื่อทำลาย" });
+			Set(t, "strArrayEng", k, new[] { "Tap to throw a marble", "Three of a colour break" });
 		}
 		Add<FontColorManager>("FontColorManager").textList = new[] { g.txtStage, g.txtScore, g.txtMarbleLeft };
 		GameObject bound = Go("Bound");
