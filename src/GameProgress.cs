@@ -21,6 +21,8 @@ public class GameProgress : MonoBehaviour {
 
 	public void Load () {
 
+		// The stage, like the stars below, is reset first so a wiped save reads as stage 0.
+		StageData.currentStage = 0;
 		if (PlayerPrefs.HasKey ("currentStage")) {
 			StageData.currentStage = PlayerPrefs.GetInt ("currentStage");
 		}

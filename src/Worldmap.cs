@@ -78,8 +78,8 @@ public class Worldmap : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Load after DeleteAll leaves stage and language untouched but zeroes every star; Save then
-	/// rewrites those values.
+	/// Load after DeleteAll leaves the language untouched but zeroes the stage and every star; Save
+	/// then rewrites those values.
 	/// </summary>
 	public void ResetAllData () {
 		PlayerPrefs.DeleteAll ();

@@ -91,12 +91,13 @@ public class GameTests {
 
 	[Fact]
 	public void HomeOpensCreditsResetsAndQuitsAfterTheLastStage () {
-		Open(0, 5, "star0=3");
+		Open(12, 5, "star0=3");
 		Do("click HomeScene ToggleCredit true");
 		Assert.True(Find<HomeScene>().CreditWindow.activeSelf);
 		Do("click HomeScene ResetAllData", "wait 0.1");
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Equal(0, PlayerPrefs.GetInt("star0"));
+		Assert.Equal(0, PlayerPrefs.GetInt("currentStage"));
 		Do("click Worldmap ToggleHome", "wait 0.1", "click HomeScene PlayGame", "wait 0.1");
 		Assert.Equal(1, Application.loadedLevel);
 
