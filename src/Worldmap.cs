@@ -7,13 +7,13 @@ public class Worldmap : MonoBehaviour {
 	public GameObject[] stage;
 	public GameObject[] character;
 	public Button glacier_btn;
-	int currentStage, selectedLevel, selectedCharacter;
+	int currentPage, selectedLevel, selectedCharacter;
 
 	void Start () {
 		// Integer division groups stages in tens, so stage 23 shows map page 2; Floor is a no-op
 		// here.
-		currentStage = (int)Mathf.Floor (StageData.currentStage / 10);
-		ToggleStageAt (currentStage);
+		currentPage = (int)Mathf.Floor (StageData.currentStage / 10);
+		ToggleStageAt (currentPage);
 
 		// Persists the progress loaded at startup so it survives even if the player leaves from
 		// this screen.
