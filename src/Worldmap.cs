@@ -119,17 +119,13 @@ public class Worldmap : MonoBehaviour {
 		StageData.currentStage = selectedLevel;
 		StageData.selectedCharacter = selectedCharacter;
 
-		bool hasCutscene = HaveCutscene ();
-		
-		if (hasCutscene) {
+		if (HaveCutscene ()) {
 			LoadingScene.loadSceneIndex = 2;
 			Application.LoadLevel ("Loading");
 		} else {
 			
 			// Every stage ending in 9 (9, 19, 29) is a boss stage unless it has a cutscene.
-			int isBossStage = StageData.currentStage % 10;
-
-			if (isBossStage == 9) {
+			if (StageData.currentStage % 10 == 9) {
 				LoadingScene.loadSceneIndex = 4;
 				Application.LoadLevel ("Loading");
 			} else {
