@@ -74,9 +74,9 @@ public class Marble : MonoBehaviour {
 				else if(type ==8)
 				{
 					// The colour item takes the shot marble's type before destroying it.
-					int x = marblescript.type;
+					int shotType = marblescript.type;
 					Destroy(marblescript.gameObject);
-					mp.ItemColor(x, this);
+					mp.ItemColor(shotType, this);
 				}
 				//Normal Marble
 				else{
@@ -124,13 +124,13 @@ public class Marble : MonoBehaviour {
 	int ContactPos(Vector3 contact)
 	{
 		Vector2 contact2D = new Vector2(contact.x,contact.y);
-		float x = Mathf.Infinity;
+		float smallestAngle = Mathf.Infinity;
 		int direction = 0;
 		for (int i = 0; i < mp.dir.Length; i++)
 		{
 			float angle = Vector2.Angle(mp.dir[i],contact2D);
-			if(angle < x){
-				x = Vector2.Angle(mp.dir[i],contact2D);
+			if(angle < smallestAngle){
+				smallestAngle = angle;
 				direction = i;
 			}
 		}
